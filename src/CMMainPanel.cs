@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Cross;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -734,6 +732,10 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
                 panel.SetHideAction(action);
                 panel.Show();
             }
+        }
+        else if (action != null)
+        {
+            action(true);
         }
     }
 

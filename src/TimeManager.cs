@@ -142,14 +142,14 @@ public class TimeManager : SystemBase,IUpdateRealTime
 		base.OnSystemUpdate (deltaTime);
 		if (mIsGetNetDate) {
 			// Unscaled delta keeps the clock running while timeScale is 0 during a pause.
-			// Resetting to 0 instead of subtracting 1 drops the leftover fraction, so the clock
-			// drifts behind by up to one frame each second.
+			// Subtracting 1 keeps the leftover fraction, so the clock does not drift behind.
 			mAutoPlus += Time.unscaledDeltaTime;
 			if (mAutoPlus >= 1.0f) {
-				mAutoPlus = 0;
+				mAutoPlus -= 1.0f;
 				mNetDate = mNetDate.AddSeconds (1);
 			}
 		} 
+		Fade (deltaTime);
 	}
 
 	protected override void OnSystemLateUpdate(float deltaTime){

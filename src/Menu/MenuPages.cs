@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class CMCarPanel : UIBoxBase
+{
+}
+
+public class CMTaskPanel : UIBoxBase
+{
+}
+
+public class CMShopPanel : UIBoxBase
+{
+}
+
+public class CMSettingPanel : UIBoxBase
+{
+}
+
+public class HolidayPanel : UIBoxBase
+{
+}
+
+public class CMComplaintPanel : UIBoxBase
+{
+}
+
+public class CMRebornPanel : UIBoxBase
+{
+}
+
+/// <summary>
+/// Level choice: BtnLevel1..3 start the race of that level; BtnLevel3 (endless) only once open.
+/// </summary>
+public class CMLevelPanel : UIBoxBase
+{
+    private UIButton mBtnLevel3;
+
+    protected override void OnCreate()
+    {
+        base.OnCreate();
+        GetElement<UIButton>("BtnLevel1").OnBindEventClick(OnButtonClick);
+        GetElement<UIButton>("BtnLevel2").OnBindEventClick(OnButtonClick);
+        mBtnLevel3 = GetElement<UIButton>("BtnLevel3");
+        mBtnLevel3.OnBindEventClick(OnButtonClick);
+    }
+
+    protected override void OnShow()
+    {
+        base.OnShow();
+        mBtnLevel3.gameObject.SetActive(RCPlayerData.Instance.GetEndlessOpen());
+    }
+
+    protected override void OnButtonClick(GameObject go)
+    {
+        RCPlayerData.Instance.pCurUniqueLevelID = int.Parse(go.name.Substring(8));
+        Hide();
+        GameStateManager.Instance.pCurrentGS.GetUIPage<CMMainPanel>().SimpleStart();
+    }
+}
