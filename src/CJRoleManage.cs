@@ -76,6 +76,7 @@ public class CJRoleManage : MonoBehaviour
             m_dicModel.Add(modelPrefabsName[i].ToString(), temp);
 
             mDicModelAnim.Add(modelPrefabsName[i], temp.pAnimator);
+            InitShadow(modelPrefabsName[i], i);
         }
 
         gameObject.layer = 5;

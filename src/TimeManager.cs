@@ -142,10 +142,11 @@ public class TimeManager : SystemBase,IUpdateRealTime
 		base.OnSystemUpdate (deltaTime);
 		if (mIsGetNetDate) {
 			// Unscaled delta keeps the clock running while timeScale is 0 during a pause.
-			// Subtracting 1 keeps the leftover fraction, so the clock does not drift behind.
+			// Resetting to 0 instead of subtracting 1 drops the leftover fraction, so the clock
+			// drifts behind by up to one frame each second.
 			mAutoPlus += Time.unscaledDeltaTime;
 			if (mAutoPlus >= 1.0f) {
-				mAutoPlus -= 1.0f;
+				mAutoPlus = 0;
 				mNetDate = mNetDate.AddSeconds (1);
 			}
 		} 

@@ -6,7 +6,7 @@ public class UICharacter
     private Animator mAnimator;
 
     public Animator pAnimator { get { return mAnimator; } }
-    public Transform pTransform { get { return mModel.transform; } }
+    public Transform pTransform { get { return mModel?.transform; } }
     public Transform parent { set { mModel.transform.parent = value; } }
     public Vector3 localPosition { set { mModel.transform.localPosition = value; } }
     public Quaternion localRotation { set { mModel.transform.localRotation = value; } }
@@ -54,7 +54,7 @@ public class UICharacterShadow
     public bool InitShadow(Transform model, string roleName, int index)
     {
         GameObject prefab = Resources.Load<GameObject>("Prefabs/Characters/Shadow");
-        if (prefab == null)
+        if (prefab == null || model == null)
         {
             return false;
         }

@@ -93,33 +93,15 @@ public class CMUIEndlessInfo : CMUIInfoBase
 }
 
 /// <summary>
-/// Pauses the race while shown.
+/// Pauses the race while shown (CMPopupPanel).
 /// </summary>
-public class CMPausePanel : UIBoxBase
+public class CMPausePanel : CMPopupPanel
 {
     protected override void OnCreate()
     {
         base.OnCreate();
         GetElement<UIButton>("BtnResume").OnBindEventClick(OnButtonClick);
         GetElement<UIButton>("BtnQuit").OnBindEventClick(OnButtonClick);
-    }
-
-    protected override void OnShow()
-    {
-        base.OnShow();
-        if (MonoSingleton<ActivityOnlineCtl>.Instance.pIsGame)
-        {
-            TimeManager.Instance.GamePauseSpecial();
-        }
-    }
-
-    protected override void OnHide()
-    {
-        base.OnHide();
-        if (MonoSingleton<ActivityOnlineCtl>.Instance.pIsGame)
-        {
-            TimeManager.Instance.GameResumeSpecial();
-        }
     }
 
     protected override void OnButtonClick(GameObject go)

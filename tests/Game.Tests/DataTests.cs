@@ -137,7 +137,10 @@ public class DataTests
     public void FreeToysByDayAndSlot()
     {
         Assert.Equal("1 ADType True", Toy("2026-12-13 12:00", false));
-        Assert.Equal("2 ADType True", Toy("2026-12-13 15:00"));
+        // Signed already today: the menu goes straight on to the next free toy.
+        Play.Start("2026-12-13 15:00", true, pd => Play.SetSwitch("DollGameCtl", 0));
+        Assert.Null(Play.Page<CMSignPanel>());
+        Assert.Equal("2 ADType True", Text("CMFreeToyPanel"));
         Assert.Equal("11 AwardType False", Toy("2026-12-14 11:00"));
         Assert.Null(Toy("2026-12-14 12:00"));
         Assert.Equal("11 AwardType False", Toy("2026-12-15 11:00"));

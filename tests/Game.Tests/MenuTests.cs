@@ -229,6 +229,7 @@ public class MenuTests
     {
         Begin();
         CJRoleManage roles = RCUILogic.Instance.GetRoleManager();
+        Assert.NotNull(roles.pModelList[4].pTransform.FindChild("Shadow"));
         Assert.Equal("5101", roles.MoveLeft());
         Assert.Throws<KeyNotFoundException>(() => roles.ActiveModel("9999"));
         Assert.Equal(4, roles.GetCurID());

@@ -264,19 +264,21 @@ public class RaceTests
 
         tm.SlowCrossNormal();
         Assert.Equal(0.01f, Time.timeScale);
+        Play.Wait(2);
+        Assert.Equal(1f, Time.timeScale);
+        tm.SlowCrossNormal();
+        tm.GamePause();
+        tm.CancelSlowCrossNormal();
+        tm.GameResume();
+        Assert.Equal(1f, Time.timeScale);
         Input.SetKey(KeyCode.T, true);
         EngineLoop.RunFrame();
         Input.SetKey(KeyCode.T, false);
-        Assert.Equal(0.11f, Time.timeScale, 4);
+        Assert.Equal(1.1f, Time.timeScale, 4);
         Input.SetKey(KeyCode.R, true);
         EngineLoop.RunFrame();
         Input.SetKey(KeyCode.R, false);
         Assert.Equal(1f, Time.timeScale);
-        tm.SlowCrossNormal();
-        Assert.Equal(1f, Time.timeScale);
-        tm.CancelSlowCrossNormal();
-        tm.SlowCrossNormal();
-        Assert.Equal(0.01f, Time.timeScale);
 
         var a = new SelfRemover();
         var b = new SelfRemover();
