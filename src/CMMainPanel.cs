@@ -754,6 +754,7 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
             if (!pd.pIsFinishDollGuide)
             {
                 pd.pIsFinishDollGuide = true;
+                pd.Save();
 
                 if (mUIDollInfo != null)
                 {
@@ -1134,6 +1135,7 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
         if (pd.pIsEndlessOpen == false && pd.GetEndlessOpen())
         {
             pd.pIsEndlessOpen = true;
+            pd.Save();
 
             PlayEffect("");
             SEHAudioManager.Instance.PlayAudio("Mode");

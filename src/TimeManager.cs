@@ -162,8 +162,8 @@ public class TimeManager : SystemBase,IUpdateRealTime
 			Time.timeScale = 1f; 
 		}
 
-		// The 0.01 floor skips the effect while paused, since the scale is 0 then, and during
-		// SlowCrossNormal, which holds the scale at 0.01.
+		// The 0.01 floor skips the effect while paused, since the scale is 0 then, and as
+		// SlowCrossNormal starts, which sets the scale to 0.01 before it fades back to 1.
 		if (mPlayTimeAnim && Time.timeScale>0.01f) {
 			mTimePass += deltaTime;
 			// Progress maps from 0..mTotalTime onto -1..1, so the effect is centred on the curve's

@@ -14,7 +14,11 @@ public static class ConfigDataT<T> where T : ConfigRow
     {
         get
         {
-            return mDataMap ??= JsonSerializer.Deserialize<List<T>>(Resources.Load<TextAsset>("Config/" + typeof(T).Name).text).ToDictionary(row => row.id);
+            if (mDataMap == null)
+            {
+                mDataMap = JsonSerializer.Deserialize<List<T>>(Resources.Load<TextAsset>("Config/" + typeof(T).Name).text).ToDictionary(row => row.id);
+            }
+            return mDataMap;
         }
     }
 }

@@ -7,7 +7,14 @@ public class SingletonNoMono<T> where T : class, new()
 
     public static T Instance
     {
-        get { return mInstance ??= new T(); }
+        get
+        {
+            if (mInstance == null)
+            {
+                mInstance = new T();
+            }
+            return mInstance;
+        }
     }
 }
 

@@ -50,7 +50,10 @@ public class GameStateManager : SingletonNoMono<GameStateManager>
 
     public void ChangeGS<T>() where T : GS, new()
     {
-        pCurrentGS?.OnLeave();
+        if (pCurrentGS != null)
+        {
+            pCurrentGS.OnLeave();
+        }
         pCurrentGS = new T();
         pCurrentGS.OnEnter();
     }
@@ -99,9 +102,9 @@ public class UIManager : SingletonNoMono<UIManager>
             {
                 GiftAt(ids, index + 1, onEnd);
             }
-            else
+            else if (onEnd != null)
             {
-                onEnd?.Invoke(flag);
+                onEnd(flag);
             }
         });
     }

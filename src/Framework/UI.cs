@@ -50,7 +50,11 @@ public class UIElement : MonoBehaviour
         Create();
         Transform child = transform.FindChild(path);
         T element = child == null ? null : child.GetComponent<T>();
-        (element as UIElement)?.Create();
+        UIElement uiElement = element as UIElement;
+        if (uiElement != null)
+        {
+            uiElement.Create();
+        }
         return element;
     }
 
@@ -93,7 +97,10 @@ public class UIButton : UIElement, IPointerClickHandler, IPointerDownHandler, IP
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        mOnClick?.Invoke(gameObject);
+        if (mOnClick != null)
+        {
+            mOnClick(gameObject);
+        }
     }
 
     public void OnPointerDown(PointerEventData eventData)
@@ -102,7 +109,10 @@ public class UIButton : UIElement, IPointerClickHandler, IPointerDownHandler, IP
         {
             transform.localScale = Vector3.one * 0.9f;
         }
-        mOnDown?.Invoke(gameObject);
+        if (mOnDown != null)
+        {
+            mOnDown(gameObject);
+        }
     }
 
     public void OnPointerUp(PointerEventData eventData)
@@ -111,7 +121,10 @@ public class UIButton : UIElement, IPointerClickHandler, IPointerDownHandler, IP
         {
             transform.localScale = Vector3.one;
         }
-        mOnUp?.Invoke(gameObject);
+        if (mOnUp != null)
+        {
+            mOnUp(gameObject);
+        }
     }
 
     public void SetSprit(Sprite sprite)

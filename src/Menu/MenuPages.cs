@@ -33,13 +33,17 @@ public class CMRebornPanel : UIBoxBase
 /// </summary>
 public class CMLevelPanel : UIBoxBase
 {
+    private UIButton mBtnLevel1;
+    private UIButton mBtnLevel2;
     private UIButton mBtnLevel3;
 
     protected override void OnCreate()
     {
         base.OnCreate();
-        GetElement<UIButton>("BtnLevel1").OnBindEventClick(OnButtonClick);
-        GetElement<UIButton>("BtnLevel2").OnBindEventClick(OnButtonClick);
+        mBtnLevel1 = GetElement<UIButton>("BtnLevel1");
+        mBtnLevel1.OnBindEventClick(OnButtonClick);
+        mBtnLevel2 = GetElement<UIButton>("BtnLevel2");
+        mBtnLevel2.OnBindEventClick(OnButtonClick);
         mBtnLevel3 = GetElement<UIButton>("BtnLevel3");
         mBtnLevel3.OnBindEventClick(OnButtonClick);
     }
@@ -52,7 +56,18 @@ public class CMLevelPanel : UIBoxBase
 
     protected override void OnButtonClick(GameObject go)
     {
-        RCPlayerData.Instance.pCurUniqueLevelID = int.Parse(go.name.Substring(8));
+        if (go == mBtnLevel1.gameObject)
+        {
+            RCPlayerData.Instance.pCurUniqueLevelID = 1;
+        }
+        else if (go == mBtnLevel2.gameObject)
+        {
+            RCPlayerData.Instance.pCurUniqueLevelID = 2;
+        }
+        else if (go == mBtnLevel3.gameObject)
+        {
+            RCPlayerData.Instance.pCurUniqueLevelID = 3;
+        }
         Hide();
         GameStateManager.Instance.pCurrentGS.GetUIPage<CMMainPanel>().SimpleStart();
     }

@@ -6,7 +6,7 @@ public class UICharacter
     private Animator mAnimator;
 
     public Animator pAnimator { get { return mAnimator; } }
-    public Transform pTransform { get { return mModel?.transform; } }
+    public Transform pTransform { get { return mModel == null ? null : mModel.transform; } }
     public Transform parent { set { mModel.transform.parent = value; } }
     public Vector3 localPosition { set { mModel.transform.localPosition = value; } }
     public Quaternion localRotation { set { mModel.transform.localRotation = value; } }

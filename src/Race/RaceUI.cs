@@ -97,17 +97,20 @@ public class CMUIEndlessInfo : CMUIInfoBase
 /// </summary>
 public class CMPausePanel : CMPopupPanel
 {
+    private UIButton mBtnQuit;
+
     protected override void OnCreate()
     {
         base.OnCreate();
         GetElement<UIButton>("BtnResume").OnBindEventClick(OnButtonClick);
-        GetElement<UIButton>("BtnQuit").OnBindEventClick(OnButtonClick);
+        mBtnQuit = GetElement<UIButton>("BtnQuit");
+        mBtnQuit.OnBindEventClick(OnButtonClick);
     }
 
     protected override void OnButtonClick(GameObject go)
     {
         Hide();
-        if (go.name == "BtnQuit")
+        if (go == mBtnQuit.gameObject)
         {
             GameStateManager.Instance.ChangeGS<GSMain>();
         }

@@ -1,6 +1,7 @@
 // Stand-in for the channel operator's SDK, which the game asks through SystemCaller for its switches,
 // its mini-games, its events and billing: switches come from SystemCaller.txt beside the program,
-// the calls print a line, and billing answers unpaid unless a test sets pPayResult.
+// the calls print a line, DollGameAct answers with its own line of that file (DollGameAct=1), and
+// billing answers unpaid unless a test sets pPayResult.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,7 +34,7 @@ public class SystemCaller : SingletonNoMono<SystemCaller>
     public int DollGameAct()
     {
         Console.WriteLine("[SystemCaller] DollGameAct");
-        return DollGameCtl();
+        return Switch();
     }
 
     public void MoreGameStart_Function()

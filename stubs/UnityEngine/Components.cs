@@ -69,17 +69,12 @@ namespace UnityEngine
     /// <summary>Playing prints "[audio] clip name".</summary>
     public class AudioSource : Behaviour
     {
-        bool mPaused;
-
         public AudioClip clip;
         public bool loop;
-
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
             PlayOneShot(clip);
-            isPlaying = true;
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -89,19 +84,14 @@ namespace UnityEngine
 
         public void Stop()
         {
-            isPlaying = mPaused = false;
         }
 
         public void Pause()
         {
-            mPaused = isPlaying;
-            isPlaying = false;
         }
 
         public void UnPause()
         {
-            isPlaying |= mPaused;
-            mPaused = false;
         }
     }
 

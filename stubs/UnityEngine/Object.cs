@@ -186,7 +186,6 @@ namespace UnityEngine
         public override string name
         {
             get { return mGo.name; }
-            set { mGo.name = value; }
         }
 
         public GameObject gameObject
@@ -280,7 +279,6 @@ namespace UnityEngine
         internal IEnumerator mRoutine;
         internal double mAt;
         internal int mFrame;
-        internal bool mDone;
 
         /// <summary>Runs to the next yield; null waits a frame, WaitForSeconds scaled seconds.</summary>
         internal void Step()
@@ -288,7 +286,6 @@ namespace UnityEngine
             mFrame = Time.frameCount;
             if (!mRoutine.MoveNext())
             {
-                mDone = true;
                 EngineLoop.mCoroutines.Remove(this);
                 return;
             }
@@ -297,7 +294,7 @@ namespace UnityEngine
 
         internal bool pIsDue
         {
-            get { return Time.frameCount > mFrame && Time.mTime >= mAt - 1e-5 && !(mRoutine.Current is Coroutine c && !c.mDone); }
+            get { return Time.frameCount > mFrame && Time.mTime >= mAt - 1e-5; }
         }
     }
 

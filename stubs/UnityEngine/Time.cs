@@ -52,11 +52,6 @@ namespace UnityEngine
             return Math.Clamp(value, min, max);
         }
 
-        public static int Clamp(int value, int min, int max)
-        {
-            return Math.Clamp(value, min, max);
-        }
-
         public static float Clamp01(float value)
         {
             return Math.Clamp(value, 0f, 1f);
@@ -141,7 +136,7 @@ namespace UnityEngine
 
     public enum FogMode
     {
-        Linear = 1, Exponential, ExponentialSquared
+        Linear = 1
     }
 
     public static class RenderSettings

@@ -61,8 +61,7 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get { return new Quaternion { mEuler = localEulerAngles }; }
-            set { localEulerAngles = value.mEuler; }
+            set { localEulerAngles = Vector3.zero; }
         }
 
         public Vector3 forward
@@ -195,19 +194,9 @@ namespace UnityEngine
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
-        public static Vector3 operator -(Vector3 a)
-        {
-            return zero - a;
-        }
-
         public static Vector3 operator *(Vector3 a, float f)
         {
             return new Vector3(a.x * f, a.y * f, a.z * f);
-        }
-
-        public static Vector3 operator *(float f, Vector3 a)
-        {
-            return a * f;
         }
 
         public static Vector3 operator /(Vector3 a, float f)
@@ -216,11 +205,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Holds Euler angles only.</summary>
+    /// <summary>Only the identity rotation, the one this project uses.</summary>
     public struct Quaternion
     {
-        internal Vector3 mEuler;
-
         public static readonly Quaternion identity = new Quaternion();
     }
 

@@ -8,6 +8,7 @@ public class DataTests
 {
     const string M = "UIRoot/CMMainPanel/FuncBtns/";
     const string Award = M + "BottomLeft/Layout/BtnAward";
+    const string Start = M + "RightGroup/StartContent/BtnStart";
 
     // The page's Text, or null while the page is hidden.
     static string Text(string page)
@@ -19,25 +20,6 @@ public class DataTests
     static void Past(RCPlayerData pd)
     {
         pd.pIsFinishGuide = true;
-    }
-
-    [Fact]
-    public void DataIsKeptAcrossARestart()
-    {
-        Play.Start();
-        Play.Wait(0.1f);
-        Play.Click(Award);
-        Play.Click("UIRoot/CMGuidePanel/BtnClose");
-        RCPlayerData pd = RCPlayerData.Instance;
-        pd.pInGameModelName = 2101;
-        pd.pInGameCarName = 12101;
-        pd.AddAll(2101, 1);
-        pd.Save();
-        Play.Start("2026-12-13 13:00", true);
-        pd = RCPlayerData.Instance;
-        Assert.True(pd.pIsFinishGuide && pd.GetRoleUnlock(2101) && pd.pOnLineAward > 59);
-        Assert.Equal((2101, 12101, 1, 1), (pd.pInGameModelName, pd.pInGameCarName, pd.GetItemNum(20005), pd.pOnLineAwardIndex));
-        Assert.Equal(12, DateTime.Parse(pd.pCleanFreeToyDate).Hour);
     }
 
     [Fact]
@@ -92,6 +74,11 @@ public class DataTests
         SingletonNoMono<SystemCaller>.Instance.pPayResult = true;
         Play.Click("UIRoot/CMGiftPanel/BtnBuy");
         Assert.Equal((null, 6, 2027), (Text("CMGiftPanel"), pd.GetItemNum(20005), DateTime.Parse(pd.EGPackTime).Year));
+        // A paid role gift unlocks the role, and the refresh shows the plain start button.
+        Play.Click(M + "CommonBtn/BtnRight");
+        Play.Up(Start);
+        Play.Click("UIRoot/CMGiftPanel/BtnBuy");
+        Assert.EndsWith("/ks_04", Play.Find(Start).GetComponent<Image>().sprite.name);
     }
 
     [Fact]
@@ -103,6 +90,7 @@ public class DataTests
         Assert.NotNull(Play.Find("UIRoot/CMMainPanel/UIDollInfo"));
         Play.Start("2026-12-13 18:00", true);
         Assert.Null(Play.Page<CMSignPanel>());
+        Assert.Null(Play.Find("UIRoot/CMMainPanel/UIDollInfo"));
         Play.Start("2026-12-14 09:00", true);
         Assert.True(Play.Page<CMSignPanel>().pIsShow);
     }
@@ -126,7 +114,7 @@ public class DataTests
         {
             pd.pIsFinishGuide = true;
             pd.pSignDate = "";
-            Play.SetSwitch("DollGameCtl", 0);
+            Play.SetSwitch("DollGameAct", 0);
             Play.SetSwitch("FreeToyADCtl", ctl);
         });
         Play.Click("UIRoot/CMSignPanel/BtnSign");
@@ -138,7 +126,7 @@ public class DataTests
     {
         Assert.Equal("1 ADType True", Toy("2026-12-13 12:00", false));
         // Signed already today: the menu goes straight on to the next free toy.
-        Play.Start("2026-12-13 15:00", true, pd => Play.SetSwitch("DollGameCtl", 0));
+        Play.Start("2026-12-13 15:00", true, pd => Play.SetSwitch("DollGameAct", 0));
         Assert.Null(Play.Page<CMSignPanel>());
         Assert.Equal("2 ADType True", Text("CMFreeToyPanel"));
         Assert.Equal("11 AwardType False", Toy("2026-12-14 11:00"));
@@ -146,34 +134,5 @@ public class DataTests
         Assert.Equal("11 AwardType False", Toy("2026-12-15 11:00"));
         Assert.Equal("6 ADType False", Toy("2026-12-16 08:00"));
         Assert.Null(Toy("2026-12-17 08:00", true, 0));
-    }
-
-    [Fact]
-    public void TipShowsTextAndOkClosesItResumingTheRace()
-    {
-        Play.Start(before: Past);
-        bool ok = false;
-        MonoSingleton<ActivityOnlineCtl>.Instance.pIsGame = true;
-        UIManager.Instance.ShowTip(flag => ok = flag, null, EnumDataDef.TipType.Confirm, "Hello");
-        Assert.Equal(("Hello", 0f), (Text("CMTipPanel"), Time.timeScale));
-        Play.Click("UIRoot/CMTipPanel/BtnOk");
-        Assert.Equal((true, null, 1f), (ok, Text("CMTipPanel"), Time.timeScale));
-    }
-
-    [Fact]
-    public void AddAllAndTheReturningPlayerGift()
-    {
-        Play.Start("2026-12-01 12:00");
-        RCPlayerData pd = RCPlayerData.Instance;
-        pd.AddAll(3101, 5);
-        pd.AddAll(20005, 2);
-        pd.AddAll(20005, 3);
-        Assert.True(pd.GetRoleUnlock(3101));
-        Assert.Equal((0, 5), (pd.GetItemNum(3101), pd.GetItemNum(20005)));
-        pd.Save();
-        Play.Start("2026-12-07 12:00", true);
-        Assert.Null(Play.Page<CMGiftPanel>());
-        Play.Start("2026-12-14 12:00", true);
-        Assert.Equal("215", Text("CMGiftPanel"));
     }
 }

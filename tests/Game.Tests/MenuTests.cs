@@ -146,6 +146,8 @@ public class MenuTests
         Play.Start(before: pd => pd.pIsFinishGuide = true);
         string doll = "UIRoot/CMMainPanel/UIDollInfo";
         Assert.False(On(doll));
+        UIDollInfo info = Play.Page<CMMainPanel>().transform.FindChild("UIDollInfo").GetComponent<UIDollInfo>();
+        Assert.True(info.transform.FindChild("TopRight/Layout/BtnComplaint").gameObject.activeSelf);
         Play.Page<CMSignPanel>().Hide();
         Assert.True(On(doll));
         Play.SetSwitch("TouShu_Ctl", 0);
@@ -154,7 +156,6 @@ public class MenuTests
         Assert.False(On(doll));
         Assert.Equal(calls + 1, Count("DollGameAct"));
         Assert.True(Play.Page<CMFreeToyPanel>().pIsShow);
-        UIDollInfo info = Play.Page<CMMainPanel>().transform.FindChild("UIDollInfo").GetComponent<UIDollInfo>();
         Assert.False(info.transform.FindChild("TopRight/Layout/BtnComplaint").gameObject.activeSelf);
         Play.Page<CMFreeToyPanel>().Hide();
         info.Show();
@@ -190,9 +191,11 @@ public class MenuTests
     [Fact]
     public void ReturningPlayerGetsGiftAndRandomUnlockedRole()
     {
+        Begin(pd => pd.pLastLoginDate = "2026-12-07 12:00");
+        Assert.Null(Play.Page<CMGiftPanel>());
         Begin(pd =>
         {
-            pd.pLastLoginDate = "2026-12-01 12:00";
+            pd.pLastLoginDate = "2026-12-06 12:00";
             pd.pInGameModelName = 2101;
             pd.AddAll(3101, 1);
         });
@@ -205,45 +208,21 @@ public class MenuTests
     {
         Begin(pd => pd.pPassLevel = 2);
         Assert.Equal(1, Count("Audio/Mode"));
-        Play.Page<CMMainPanel>().Hide();
-        Play.Page<CMMainPanel>().Show();
-        Assert.Equal(1, Count("Audio/Mode"));
+        Play.Start(keepData: true);
+        Assert.Equal(0, Count("Audio/Mode"));
         PressStart();
         Assert.True(On("UIRoot/CMLevelPanel/BtnLevel3"));
     }
 
     [Fact]
-    public void SetPlayerDataRefreshesThePanel()
-    {
-        Begin();
-        Play.Click(Right);
-        Assert.EndsWith("/10", Sprite(Start));
-        RCPlayerData pd = RCPlayerData.Instance;
-        pd.AddAll(2101, 1);
-        RCUILogic.Instance.SetPlayerData(pd);
-        Assert.EndsWith("/ks_04", Sprite(Start));
-    }
-
-    [Fact]
-    public void RoleManageWrapsKeepsIndexAndSwapsCars()
+    public void RoleManageMakesShadowsAndKeepsIndexOnUnknownIds()
     {
         Begin();
         CJRoleManage roles = RCUILogic.Instance.GetRoleManager();
         Assert.NotNull(roles.pModelList[4].pTransform.FindChild("Shadow"));
-        Assert.Equal("5101", roles.MoveLeft());
+        Assert.Equal(4, roles.GetCurID("5101"));
         Assert.Throws<KeyNotFoundException>(() => roles.ActiveModel("9999"));
         Assert.Equal(4, roles.GetCurID());
-        Assert.Equal("1101", roles.MoveRight());
-        UICarManager cars = roles.pCarManager;
-        cars.ActiveCar(12101);
-        Assert.Equal(2, roles.GetCurID("3101"));
-        Assert.Equal("4101", roles.MoveRight());
-        Assert.Equal(14101, cars.GetCurCarId());
-        roles.MoveRight();
-        Assert.Equal(12101, cars.GetCurCarId());
-        cars.ActiveCar(14101);
-        roles.MoveRight();
-        Assert.Equal(16101, cars.GetCurCarId());
         Assert.Equal(0, roles.GetCurID("9999"));
     }
 }

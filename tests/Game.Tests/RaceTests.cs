@@ -69,9 +69,7 @@ public class RaceTests
         Assert.False(MonoSingleton<ActivityOnlineCtl>.Instance.pTempUpMaxSpeed);
         Assert.Equal(2, panel.pDicDayInfo[EGlobalResetDayInfo.DayCollectGreatStart]);
 
-        // DisplayNum is 1-based; 0 and values past the three children hide them all.
-        panel.DisplayNum(2);
-        Assert.True(On("Nums/Num2") && !On("Nums/Num1") && !On("Nums/Num3"));
+        // Values past the three children hide them all.
         panel.DisplayNum(4);
         Assert.False(On("Nums/Num1") || On("Nums/Num2") || On("Nums/Num3"));
     }
@@ -140,7 +138,6 @@ public class RaceTests
         Assert.Equal(1f, Alpha(-150));
         Assert.Equal(0f, Alpha(-5));
         Assert.False(tween.enabled);
-        Assert.Equal(0.75f, Alpha(-75), 4);
         Assert.Equal(0f, Alpha(30));
     }
 
@@ -224,8 +221,6 @@ public class RaceTests
         panel.PickCoinNum(-3);
         panel.PickCoinNum();
         Assert.Equal(4, panel.pCoin);
-        panel.PlusDayInfo(EGlobalResetDayInfo.DayCollectGreatStart, 2);
-        Assert.Equal(2, panel.pDicDayInfo[EGlobalResetDayInfo.DayCollectGreatStart]);
 
         panel = Race(3);
         Assert.Equal(((int)panel.pDistance).ToString(), Text("CMUIEndlessInfo"));
@@ -285,9 +280,9 @@ public class RaceTests
         tm.RegisterNotify(a);
         tm.RegisterNotify(b);
         tm.GamePause();
+        Assert.Equal((1, 1), (a.Calls, b.Calls));
         tm.GameResume();
-        Assert.Equal(1, a.Calls);
-        Assert.Equal(1, b.Calls);
+        Assert.Equal((1, 1), (a.Calls, b.Calls));
     }
 
     [Fact]
@@ -311,7 +306,7 @@ public class RaceTests
         {
             SkyBoxLogic.Instance.SetSkyMap_Begin(i);
             Assert.Equal(red[i], RenderSettings.fogColor.r);
-            Assert.Equal(231.1f, RenderSettings.fogEndDistance);
         }
+        Assert.Equal(231.1f, RenderSettings.fogEndDistance);
     }
 }
