@@ -36,8 +36,15 @@ public class CMMainScene : UIBoxBase
 /// </summary>
 public class UICostInfo : UIElement
 {
+    private Text mText;
+
+    protected override void OnCreate()
+    {
+        mText = GetComponent<Text>();
+    }
+
     void Update()
     {
-        GetComponent<Text>().text = RCPlayerData.Instance.GetItemNum(20005).ToString();
+        mText.text = RCPlayerData.Instance.GetItemNum(20005).ToString();
     }
 }

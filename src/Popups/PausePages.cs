@@ -74,7 +74,7 @@ public class CMGiftPanel : CMPopupPanel
             {
                 pd.EGPackTime = now;
             }
-            // Saves and refreshes the listeners (cost info, start button of an unlocked role).
+            // Saves and refreshes the listeners (the main panel's start button of an unlocked role).
             SingletonNoMono<RCUILogic>.Instance.SetPlayerData(pd);
             mIsPaid = true;
             Hide();

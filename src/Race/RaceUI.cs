@@ -8,8 +8,14 @@ using UnityEngine.UI;
 public abstract class CMUIInfoBase : UIElement
 {
     protected CMGamePanel mPanel;
+    private Text mText;
 
     protected abstract int pFigure { get; }
+
+    protected override void OnCreate()
+    {
+        mText = GetComponent<Text>();
+    }
 
     public void SetGamePanel(CMGamePanel panel)
     {
@@ -18,7 +24,7 @@ public abstract class CMUIInfoBase : UIElement
 
     protected void Update()
     {
-        GetComponent<Text>().text = pFigure.ToString();
+        mText.text = pFigure.ToString();
     }
 }
 
