@@ -747,7 +747,7 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
         Debug.Log("LowPriority");
 
         //如果娃娃游戏是开启的
-        if (SingletonNoMono<SystemCaller>.Instance.DollGameAct() == 1)
+        if (SingletonNoMono<SystemCaller>.Instance.DollGameCtl() == 1)
         {
             // The doll intro is shown at most once per save. The flag is set before the intro
             // opens, and free treats follow only after the intro closes.

@@ -272,10 +272,14 @@ public class TimeManager : SystemBase,IUpdateRealTime
 
 	public void CancelSlowCrossNormal(){
 		// A saved scale of 0 is kept as 0, so a later resume restores a stopped game.
+		// When not paused, the game itself returns to full speed at once.
 		if (mIsFade) {
 			mIsFade = false;
 			if (mLastTimeScale > 0f) {
 				mLastTimeScale = 1f;
+			}
+			if (!mIsPauseGame) {
+				Time.timeScale = mLastTimeScale;
 			}
 		}
 	}

@@ -114,7 +114,7 @@ public class DataTests
         {
             pd.pIsFinishGuide = true;
             pd.pSignDate = "";
-            Play.SetSwitch("DollGameAct", 0);
+            Play.SetSwitch("DollGameCtl", 0);
             Play.SetSwitch("FreeToyADCtl", ctl);
         });
         Play.Click("UIRoot/CMSignPanel/BtnSign");
@@ -126,7 +126,7 @@ public class DataTests
     {
         Assert.Equal("1 ADType True", Toy("2026-12-13 12:00", false));
         // Signed already today: the menu goes straight on to the next free toy.
-        Play.Start("2026-12-13 15:00", true, pd => Play.SetSwitch("DollGameAct", 0));
+        Play.Start("2026-12-13 15:00", true, pd => Play.SetSwitch("DollGameCtl", 0));
         Assert.Null(Play.Page<CMSignPanel>());
         Assert.Equal("2 ADType True", Text("CMFreeToyPanel"));
         Assert.Equal("11 AwardType False", Toy("2026-12-14 11:00"));

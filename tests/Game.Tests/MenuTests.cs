@@ -151,10 +151,10 @@ public class MenuTests
         Play.Page<CMSignPanel>().Hide();
         Assert.True(On(doll));
         Play.SetSwitch("TouShu_Ctl", 0);
-        int calls = Count("DollGameAct");
+        Assert.Equal(0, Count("DollGameAct"));
         Play.Click(doll + "/Content/BtnClick");
         Assert.False(On(doll));
-        Assert.Equal(calls + 1, Count("DollGameAct"));
+        Assert.Equal(1, Count("DollGameAct"));
         Assert.True(Play.Page<CMFreeToyPanel>().pIsShow);
         Assert.False(info.transform.FindChild("TopRight/Layout/BtnComplaint").gameObject.activeSelf);
         Play.Page<CMFreeToyPanel>().Hide();
@@ -163,7 +163,7 @@ public class MenuTests
         Assert.False(On(doll) || Play.Page<CMFreeToyPanel>().pIsShow);
 
         Play.Click(M + "TopRight/Layout/BtnDoll");
-        Assert.Equal(calls + 2, Count("DollGameAct"));
+        Assert.Equal(2, Count("DollGameAct"));
         Play.Click(M + "BottomLeft/Layout/BtnMore");
         Play.Click(M + "BottomLeft/Layout/BtnActivity");
         Assert.Contains("MoreGameStart", Play.Log);

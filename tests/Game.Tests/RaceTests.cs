@@ -266,6 +266,9 @@ public class RaceTests
         tm.CancelSlowCrossNormal();
         tm.GameResume();
         Assert.Equal(1f, Time.timeScale);
+        tm.SlowCrossNormal();
+        tm.CancelSlowCrossNormal();
+        Assert.Equal(1f, Time.timeScale);
         Input.SetKey(KeyCode.T, true);
         EngineLoop.RunFrame();
         Input.SetKey(KeyCode.T, false);
