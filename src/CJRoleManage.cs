@@ -73,7 +73,7 @@ public class CJRoleManage : MonoBehaviour
             temp.Hide();
             m_lstModel.Add(temp);
             // Duplicate names would throw here, so every entry in modelPrefabsName must be unique.
-            m_dicModel.Add(modelPrefabsName[i].ToString(), temp);
+            m_dicModel.Add(modelPrefabsName[i], temp);
 
             mDicModelAnim.Add(modelPrefabsName[i], temp.pAnimator);
             InitShadow(modelPrefabsName[i], i);

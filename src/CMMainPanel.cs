@@ -140,7 +140,7 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
         // DisplayPoints then lights the point whose position matches pModelId.
         for (int i = 0, imax = MainSceneDef.Instance.pRoleName.Length; i < imax; i++)
         {
-            GameObject go = Instantiate(mObjPoint, mObjPoint.transform.parent) as GameObject;
+            GameObject go = Instantiate(mObjPoint, mObjPoint.transform.parent);
             go.SetActive(true);
             mListPoints.Add(go.transform.GetChild(0).gameObject);
         }

@@ -48,7 +48,7 @@ public class SkyBoxLogic : MonoBehaviour
         // Destroy is deferred to the end of the frame, so the old sky still counts as a child
         // until then.
         SkyClean();
-        curSkyObj = Instantiate(CfgCollectorManager.Instance.pSkyMapData[idSkyMap]) as GameObject;
+        curSkyObj = Instantiate(CfgCollectorManager.Instance.pSkyMapData[idSkyMap]);
         curSkyObj.transform.parent = transform;
         curSkyObj.transform.localPosition = new Vector3(0, 0, 0);
         curSkyObj.transform.localEulerAngles = new Vector3(0, 0, 0);

@@ -21,7 +21,7 @@ public class SkyBoxSubLogic : MonoBehaviour
 
         gameObject.SetActive(true);
         transform.position = new Vector3(0, 0, 0);
-        curSkyObj = Instantiate(CfgCollectorManager.Instance.pSkyMapData[4]) as GameObject;
+        curSkyObj = Instantiate(CfgCollectorManager.Instance.pSkyMapData[4]);
         curSkyObj.transform.parent = transform;
         curSkyObj.transform.localPosition = new Vector3(0, 0, 0);
     }

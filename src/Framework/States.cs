@@ -20,7 +20,7 @@ public class GS
         T page = GetUIPage<T>();
         if (page == null)
         {
-            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), UIManager.Instance.pCanvase.transform) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), UIManager.Instance.pCanvase.transform);
             go.name = typeof(T).Name;
             go.SetActive(false);
             page = go.GetComponent<T>();

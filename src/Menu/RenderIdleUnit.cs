@@ -34,7 +34,7 @@ public class RenderIdleUnit
 
     public Animator AddIdle(int id, Vector3 pos, string format)
     {
-        GameObject go = Object.Instantiate(Resources.Load<GameObject>(string.Format(format, id)), mIdleTrans) as GameObject;
+        GameObject go = Object.Instantiate(Resources.Load<GameObject>(string.Format(format, id)), mIdleTrans);
         go.name = id.ToString();
         go.transform.localPosition = pos;
         mAnimator = go.GetComponent<Animator>();

@@ -19,7 +19,7 @@ public class UICharacter
         {
             return false;
         }
-        mModel = Object.Instantiate(prefab) as GameObject;
+        mModel = Object.Instantiate(prefab);
         mAnimator = mModel.GetComponent<Animator>();
         return true;
     }
@@ -58,7 +58,7 @@ public class UICharacterShadow
         {
             return false;
         }
-        mShadow = Object.Instantiate(prefab, model) as GameObject;
+        mShadow = Object.Instantiate(prefab, model);
         return true;
     }
 
