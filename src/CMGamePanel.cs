@@ -228,8 +228,7 @@ public class CMGamePanel : UIBoxBase
         }
         // TimeManager.fixedDeltaTime is used instead of Time's, so distance follows the game's own
         // time scale.
-        float speed = mCharacter.pController.velocity.magnitude * TimeManager.fixedDeltaTime;
-        mDistance += speed;
+        mDistance += mCharacter.pController.velocity.magnitude * TimeManager.fixedDeltaTime;
     }
 
     void Update()
@@ -357,9 +356,7 @@ public class CMGamePanel : UIBoxBase
 
     void CommonGift()
     {
-        List<int> tempID = new List<int>();
-        tempID.Add(215);
-        UIManager.Instance.GiftClickList(tempID);
+        UIManager.Instance.GiftClickList(new List<int> { 215 });
     }
 
     /// <summary>
@@ -579,54 +576,46 @@ public class CMGamePanel : UIBoxBase
         {
             case "EUI_001_01":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                 }
                 break;
             case "EUI_GameP_11":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                 }
                 break;
             case "EUI_GameP_13":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                     HideEffect(name, 2f);
                 }
                 break;
             case "EUI_GameP_16":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                     HideEffect(name, 1.4f);
                 }
                 break;
             case "EUI_GameP_17":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                     HideEffect(name, 1.2f);
                 }
                 break;
             case "EUI_GameP_18":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                     HideEffect(name, 0.5f);
                 }
                 break;
             case "EUI_GameP_14":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                 }
                 break;
             case "EUI_GameP_15":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                     if (mCMUIEndlessInfo != null)
                     {
                         mCMUIEndlessInfo.DisplayUITaskDone(true);
@@ -636,15 +625,13 @@ public class CMGamePanel : UIBoxBase
                 break;
             case "EUI_GameP_19":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                     HideEffect(name, 1.1f);
                 }
                 break;
             case "EUI_GameP_21":
                 {
-                    GameObject tempGo = null;
-                    CommonEffect(name, out tempGo);
+                    CommonEffect(name, out _);
                 }
                 break;
         }
@@ -685,47 +672,46 @@ public class CMGamePanel : UIBoxBase
     IEnumerator DealyHideEffect(string name, float hideTime)
     {
         yield return new WaitForSeconds(hideTime);
-        GameObject tempGo = null;
         switch (name)
         {
             case "EUI_001_01":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_11":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_13":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_16":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_17":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_18":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_14":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_15":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                     if (mCMUIEndlessInfo != null)
                     {
                         mCMUIEndlessInfo.DisplayUITaskDone(false);
@@ -734,12 +720,12 @@ public class CMGamePanel : UIBoxBase
                 break;
             case "EUI_GameP_19":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
             case "EUI_GameP_21":
                 {
-                    CommonEffect(name, out tempGo, false);
+                    CommonEffect(name, out _, false);
                 }
                 break;
         }

@@ -408,9 +408,7 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
         if (MonoSingleton<ActivityOnlineCtl>.Instance.pIsGameBack)
         {
             // 发放回归礼包
-            List<int> listAwardItems = new List<int>();
-            listAwardItems.Add(215);
-            UIManager.Instance.GiftClickList(listAwardItems, null);
+            UIManager.Instance.GiftClickList(new List<int> { 215 }, null);
 
             // 随机激活一个已解锁的角色
             if (SingletonNoMono<SystemCaller>.Instance.DropA_Function() == 1)
@@ -1169,7 +1167,6 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
     /// </summary>
     void PlayEffect(string name)
     {
-        GameObject go = null;
         switch (name)
         {
             default:
@@ -1196,7 +1193,6 @@ public class CMMainPanel : UIBoxBase, IUpdateInfo
     IEnumerator DealyHideEffect(string name, float hideTime)
     {
         yield return new WaitForSeconds(hideTime);
-        GameObject go = null;
         switch (name)
         {
         }

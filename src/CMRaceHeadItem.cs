@@ -82,9 +82,7 @@ public class CMRaceHeadItem : MonoBehaviour
             {
                 // Alpha equals distance / 100, so the portrait grows more opaque as the rival
                 // drops back. For example, 75 units gives 0.75.
-                float tempF = mDistance / 100f;
-                Color tempColor = new Color(1, 1, 1, tempF);
-                mImgHead.color = tempColor;
+                mImgHead.color = new Color(1, 1, 1, mDistance / 100f);
 
                 if (mERaceHeadStatue != ERaceHeadStatue.Move)
                 {
@@ -158,11 +156,8 @@ public class CMRaceHeadItem : MonoBehaviour
                 break;
             case ERaceHeadStatue.Show:
                 mImgHead.color = new Color(1, 1, 1, 0.5f);
-                float tempX = mRoadPosID[mAIPlayer.pCurRoadPosID];
-                float tempOffSet = UnityEngine.Random.Range(-5f, 5f);
-                tempX += tempOffSet;
                 Vector2 tempV2 = mRectTrans.anchoredPosition;
-                tempV2.x = tempX;
+                tempV2.x = mRoadPosID[mAIPlayer.pCurRoadPosID] + UnityEngine.Random.Range(-5f, 5f);
 
                 mRectTrans.anchoredPosition = tempV2;
                 SetHeadStatue(ERaceHeadStatue.Move);
@@ -237,11 +232,8 @@ public class CMRaceHeadItem : MonoBehaviour
         mIsAddFinishEvent = true;
         mUIPos.RemoveAllOnFinished();
         mUIPos.from = mRectTrans.anchoredPosition;
-        float tempPosx = mRoadPosID[roadPosId];
-        float tempOffset = UnityEngine.Random.Range(-mMoveOffset, mMoveOffset);
-        tempPosx += tempOffset;
         Vector2 tempV2 = mRectTrans.anchoredPosition;
-        tempV2.x = tempPosx;
+        tempV2.x = mRoadPosID[roadPosId] + UnityEngine.Random.Range(-mMoveOffset, mMoveOffset);
         mUIPos.duration = UnityEngine.Random.Range(1f, 3f);
         mUIPos.to = tempV2;
         mUIPos.enabled = true;
