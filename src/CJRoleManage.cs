@@ -60,22 +60,22 @@ public class CJRoleManage : MonoBehaviour
         mShadowList = new List<UICharacterShadow>();
         for (int i = 0; i < modelPrefabsName.Length; i++)
         {
-            UICharacter temp = new UICharacter();
+            UICharacter character = new UICharacter();
             // A character whose Init fails is still hidden and added, so list positions keep
             // lining up with modelPrefabsName.
-            if (temp.Init(modelPrefabsName[i]))
+            if (character.Init(modelPrefabsName[i]))
             {
-                temp.parent = transform;
-                temp.localPosition = Vector3.zero;
-                temp.localRotation = Quaternion.identity;
-                temp.localScale = Vector3.one;
+                character.parent = transform;
+                character.localPosition = Vector3.zero;
+                character.localRotation = Quaternion.identity;
+                character.localScale = Vector3.one;
             }
-            temp.Hide();
-            m_lstModel.Add(temp);
+            character.Hide();
+            m_lstModel.Add(character);
             // Duplicate names would throw here, so every entry in modelPrefabsName must be unique.
-            m_dicModel.Add(modelPrefabsName[i], temp);
+            m_dicModel.Add(modelPrefabsName[i], character);
 
-            mDicModelAnim.Add(modelPrefabsName[i], temp.pAnimator);
+            mDicModelAnim.Add(modelPrefabsName[i], character.pAnimator);
             InitShadow(modelPrefabsName[i], i);
         }
 

@@ -201,10 +201,10 @@ public class CMGamePanel : UIBoxBase
         mCMUIEndlessInfo = GetElement<CMUIEndlessInfo>("CMUIEndlessInfo");
         mCMUIEndlessInfo.SetGamePanel(this);
 
-        Transform tempObj = transform.FindChild("Nums");
-        for (int i = 0, iMax = tempObj.childCount; i < iMax; i++)
+        Transform transNums = transform.FindChild("Nums");
+        for (int i = 0, iMax = transNums.childCount; i < iMax; i++)
         {
-            mListObjNums.Add(tempObj.GetChild(i).gameObject);
+            mListObjNums.Add(transNums.GetChild(i).gameObject);
         }
 
         mImgSymbol = GetElement<UIImage>("Effect/EUI_GameP_13/Symbol");
@@ -548,13 +548,13 @@ public class CMGamePanel : UIBoxBase
     /// </summary>
     IEnumerator DealyHideLRBtn(bool isLeft = true)
     {
-        UIButton go = isLeft ? mBtnLeft : mBtnRight;
+        UIButton btn = isLeft ? mBtnLeft : mBtnRight;
         Vector3 mousePos = Input.mousePosition;
         Vector2 adjustPos = SingletonNoMono<RCUILogic>.Instance.GetUIAdjustPos(mousePos);
-        go.transform.localPosition = adjustPos;
-        go.Show();
+        btn.transform.localPosition = adjustPos;
+        btn.Show();
         yield return new WaitForSeconds(0.2f);
-        go.Hide();
+        btn.Hide();
     }
 
     //press the end	

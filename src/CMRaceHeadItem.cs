@@ -64,13 +64,13 @@ public class CMRaceHeadItem : MonoBehaviour
 
         // A positive dot product means the player is in front of the AI's forward direction, that
         // is, the AI is behind the player.
-        Vector3 PlayerDir = (mPlayer.transform.position - mAIPlayer.transform.position).normalized;
-        float fWeight = Vector3.Dot(mAIPlayer.transform.forward, PlayerDir);
+        Vector3 playerDir = (mPlayer.transform.position - mAIPlayer.transform.position).normalized;
+        float fWeight = Vector3.Dot(mAIPlayer.transform.forward, playerDir);
         if (fWeight > 0)
         {
-            float mDistance = Vector3.Distance(mAIPlayer.transform.position, mPlayer.transform.position);
+            float distance = Vector3.Distance(mAIPlayer.transform.position, mPlayer.transform.position);
             //+display avatar round about 20-50
-            if (mDistance >= 20 && mDistance <= 50)
+            if (distance >= 20 && distance <= 50)
             {
                 if (mERaceHeadStatue != ERaceHeadStatue.Move)
                 {
@@ -78,18 +78,18 @@ public class CMRaceHeadItem : MonoBehaviour
                 }
             }
             //+50~100f/100
-            else if (mDistance > 50 && mDistance <= 100)
+            else if (distance > 50 && distance <= 100)
             {
                 // Alpha equals distance / 100, so the portrait grows more opaque as the rival
                 // drops back. For example, 75 units gives 0.75.
-                mImgHead.color = new Color(1, 1, 1, mDistance / 100f);
+                mImgHead.color = new Color(1, 1, 1, distance / 100f);
 
                 if (mERaceHeadStatue != ERaceHeadStatue.Move)
                 {
                     SetHeadStatue(ERaceHeadStatue.Move);
                 }
             }
-            else if (mDistance > 100)
+            else if (distance > 100)
             {
                 mImgHead.color = mRealColor;
                 if (mERaceHeadStatue != ERaceHeadStatue.Move)
@@ -97,7 +97,7 @@ public class CMRaceHeadItem : MonoBehaviour
                     SetHeadStatue(ERaceHeadStatue.Move);
                 }
             }
-            else if (mDistance < 10 && mERaceHeadStatue != ERaceHeadStatue.None)
+            else if (distance < 10 && mERaceHeadStatue != ERaceHeadStatue.None)
             {
                 SetHeadStatue(ERaceHeadStatue.None);
             }
@@ -205,7 +205,7 @@ public class CMRaceHeadItem : MonoBehaviour
         }
         mUIPos.to = tempV2;
         mUIPos.duration = UnityEngine.Random.Range(1f, 3f);
-        mUIPos.AddOnFinished(TempFinish);
+        mUIPos.AddOnFinished(CommonFinish);
         mUIPos.enabled = true;
         mUIPos.ResetToBeginning();
     }
@@ -214,7 +214,7 @@ public class CMRaceHeadItem : MonoBehaviour
     /// Chains the next wander move, so the portrait keeps drifting until a state change calls
     /// ResetInfoData.
     /// </summary>
-    void TempFinish(UITweenerBase ui)
+    void CommonFinish(UITweenerBase ui)
     {
         ui.RemoveAllOnFinished();
         mIsAddFinishEvent = false;

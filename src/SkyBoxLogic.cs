@@ -17,7 +17,7 @@ public class SkyBoxLogic : MonoBehaviour
     private float fogStartDistance = 18.63f;
     private Color ForestFogColor = new Color(0.5411765f, 0.73333335f, 0.94509804f, 1f);
     private Color IceFogColor = new Color(0.5411765f, 0.73333335f, 0.94509804f, 1f);
-    private int CuridSkyMap;
+    private int curIdSkyMap;
     private int curHeight;
 
     private Color RainFogColor = new Color(0.13333334f, 0.17254902f, 0.34509805f, 1f);
@@ -52,7 +52,7 @@ public class SkyBoxLogic : MonoBehaviour
         curSkyObj.transform.parent = transform;
         curSkyObj.transform.localPosition = new Vector3(0, 0, 0);
         curSkyObj.transform.localEulerAngles = new Vector3(0, 0, 0);
-        CuridSkyMap = idSkyMap;
+        curIdSkyMap = idSkyMap;
 
         // Fog is switched on for every sky; ids above 3 fall back to the desert colour, but all
         // use the same 18.63 to 231.1 fog range.
@@ -82,7 +82,7 @@ public class SkyBoxLogic : MonoBehaviour
 
     public int GetCurIdSkyMap()
     {
-        return CuridSkyMap;
+        return curIdSkyMap;
     }
 
     private void SkyClean()

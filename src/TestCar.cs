@@ -5,6 +5,6 @@ using UnityEngine;
 /// </summary>
 public class TestCar : MonoBehaviour {
 
-    XCMCarBase mcar;
-	XCMCarBase mEn;
+    XCMCarBase mPlayerCar;
+	XCMCarBase mEnemyCar;
 }

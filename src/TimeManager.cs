@@ -168,8 +168,8 @@ public class TimeManager : SystemBase,IUpdateRealTime
 			mTimePass += deltaTime;
 			// Progress maps from 0..mTotalTime onto -1..1, so the effect is centred on the curve's
 			// midpoint. The result is clamped to 0.2..1 so it never freezes play or speeds it up.
-			float _t = Mathf.Lerp (-1f, 1f, mTimePass / mTotalTime);
-			Time.timeScale = Mathf.Clamp (MathLib.Parabola_Default_UP(_t), 0.2f, 1.0f);
+			float t = Mathf.Lerp (-1f, 1f, mTimePass / mTotalTime);
+			Time.timeScale = Mathf.Clamp (MathLib.Parabola_Default_UP(t), 0.2f, 1.0f);
 			if (mTimePass >= mTotalTime) {
 				mPlayTimeAnim = false;
 			}
