@@ -50,8 +50,8 @@ public class SkyBoxLogic : MonoBehaviour
         SkyClean();
         curSkyObj = Instantiate(CfgCollectorManager.Instance.pSkyMapData[idSkyMap]);
         curSkyObj.transform.parent = transform;
-        curSkyObj.transform.localPosition = new Vector3(0, 0, 0);
-        curSkyObj.transform.localEulerAngles = new Vector3(0, 0, 0);
+        curSkyObj.transform.localPosition = Vector3.zero;
+        curSkyObj.transform.localEulerAngles = Vector3.zero;
         curIdSkyMap = idSkyMap;
 
         // Fog is switched on for every sky; ids above 3 fall back to the desert colour, but all

@@ -20,10 +20,10 @@ public class SkyBoxSubLogic : MonoBehaviour
         SkyClean();
 
         gameObject.SetActive(true);
-        transform.position = new Vector3(0, 0, 0);
+        transform.position = Vector3.zero;
         curSkyObj = Instantiate(CfgCollectorManager.Instance.pSkyMapData[4]);
         curSkyObj.transform.parent = transform;
-        curSkyObj.transform.localPosition = new Vector3(0, 0, 0);
+        curSkyObj.transform.localPosition = Vector3.zero;
     }
 
     private void LateUpdate()
